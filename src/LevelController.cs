@@ -184,6 +184,8 @@ public class LevelController : MonoBehaviour
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlayerHitFromBack), NotificationType.OnPlayerHitFromBack);
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlayerHitFromSide), NotificationType.OnPlayerHitFromSide);
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnIntroDone), NotificationType.OnIntroDone);
+		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlayerJumps), NotificationType.OnPlayerJumps);
+		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPlayerLands), NotificationType.OnPlayerLands);
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPressedReturnToMenu), NotificationType.OnPressedReturnToMenu);
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnPressedPlayAgain), NotificationType.OnPressedPlayAgain);
 		NotificationCenter.defaultCenter.removeListener(new OnNotificationDelegate(OnVideoShown), NotificationType.OnVideoShown);

@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public enum PowerUp
 {
+	/// <summary>
+	/// No power-up active; negative so that Total still counts the real kinds.
+	/// </summary>
+	None = -1,
 	Nitro,
 	Magnet,
 	DoubleScore,

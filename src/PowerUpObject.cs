@@ -68,7 +68,7 @@ public class PowerUpObject : MonoBehaviour
 			// Spin
 			transform.Rotate(Vector3.up,  180 * Time.deltaTime);
 			
-			transform.Translate(Vector3.forward * PowerUpsZVelocity * Time.deltaTime);
+			transform.Translate(Vector3.forward * PowerUpsZVelocity * Time.deltaTime, Space.World);
 			
 			// Past z = -20 the object asks the pool to take it back instead of destroying itself.
 			if (transform.position.z < -20f)
