@@ -37,6 +37,12 @@ public sealed class Run : IDisposable
 		foreach (string e in events) Assert.True(Host.Handle(e, Output), Output.ToString());
 	}
 
+	/// <summary>One event; false when the start refuses it (e.g. a disabled button).</summary>
+	public bool Accepts(string e)
+	{
+		return Host.Handle(e, Output);
+	}
+
 	public string Scene { get { return Application.loadedLevelName; } }
 
 	/// <summary>The text of the active label of that name, or null.</summary>
@@ -84,10 +90,13 @@ public sealed class Run : IDisposable
 	}
 
 	/// <summary>Puts a moving object just off the rider by (dx, dz), as if it came along the track
-	/// there; the next physics step brings them into contact.</summary>
+	/// there, after a step away so that any earlier contact has ended; the next physics step brings
+	/// them into contact.</summary>
 	public void Bring(Component thing, float dx, float dz)
 	{
 		Vector3 rider = Rider.transform.position;
+		thing.transform.position = rider + new Vector3(0, 0, 50);
+		Host.Wait(0.1f);
 		thing.transform.position = new Vector3(rider.x + dx, rider.y, rider.z + dz);
 		Rigidbody body = thing.GetComponent<Rigidbody>();
 		if (body != null) body.velocity = new Vector3(0, 0, -10);
