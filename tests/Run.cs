@@ -21,14 +21,20 @@ public sealed class Run : IDisposable
 
 	public Run(RuntimePlatform platform, params (string key, int value)[] saved)
 	{
+		PlayerPrefs.FilePath = PrefsPath;
+		foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
+		PlayerPrefs.Save();
+		Restart(platform);
+	}
+
+	/// <summary>The program starts again on the same PlayerPrefs file, with nothing else kept.</summary>
+	public void Restart(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	{
 		Application.Quit();
 		NotificationCenter.defaultCenter = new NotificationCenter();
 		typeof(SingletonPlayerPref).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		AndroidPopUp.Open.Clear();
 		Playhaven.Requests.Clear();
-		PlayerPrefs.FilePath = PrefsPath;
-		foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
-		PlayerPrefs.Save();
 		Host.Boot(platform, PrefsPath, 7);
 	}
 

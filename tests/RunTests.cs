@@ -99,6 +99,9 @@ public class RunTests
 			run.StartRiding();
 			run.Rider.PlayerLife = 100000;
 			PowerUpObject pickup = run.Await<PowerUpObject>();
+			float z = pickup.transform.position.z;
+			run.Send("wait 0.5");
+			Assert.InRange(pickup.transform.position.z, z - 11, z - 9);
 			pickup.type = type;
 			pickup.SetPowerUpMesh();
 			run.Bring(pickup, 0, 2);
