@@ -99,4 +99,22 @@ public class MenuTests
 			Assert.Equal("Coins", run.Scene);
 		}
 	}
+
+	[Fact]
+	public void LeaderboardScoreAndBadgeReachTheMenu()
+	{
+		using (Run run = new Run())
+		{
+			Assert.Null(run.Label("TextScore"));
+			GooglePlayManager.instance.SubmitScoreById("YOUR_LEADERBOARD_ID", 900);
+			Assert.False(AppEventHandler.IsPlayerGameCenterAuthenticated());
+			GooglePlayManager.instance.SignIn();
+			Assert.Equal("900", run.Label("TextScore"));
+			Assert.Equal(900, run.Saved("HighScore"));
+
+			Assert.Null(run.Label("Badge"));
+			Playhaven.ReportBadge(4);
+			Assert.Equal("4", run.Label("Badge"));
+		}
+	}
 }

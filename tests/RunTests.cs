@@ -32,7 +32,9 @@ public class RunTests
 			Assert.True(run.Rider.transform.position.x > 0.5f);
 			Assert.True(track.GetTextureOffset("_MainTex").y < offset);
 
+			GooglePlayManager.instance.SignIn();
 			while (int.Parse(run.Label("Score")) < 300) run.Send("wait 0.1");
+			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_1" }, GooglePlayManager.instance.UnlockedAchievements);
 			Assert.NotNull(run.Label("SpeedUp"));
 			Assert.Equal(-25f, PowerUpObject.PowerUpsZVelocity);
 			run.Send("wait 1.5");
