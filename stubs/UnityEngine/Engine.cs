@@ -136,7 +136,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -155,7 +154,7 @@ namespace UnityEngine
 		/// <summary>For the host: a finger goes down; it reads Began this frame, Stationary after.</summary>
 		public static void Press(Vector2 position)
 		{
-			touches.Add(new Touch { fingerId = touches.Count, position = position, phase = TouchPhase.Began });
+			touches.Add(new Touch { position = position, phase = TouchPhase.Began });
 		}
 
 		/// <summary>For the host: every finger lifts; they read Ended for one frame.</summary>
@@ -236,7 +235,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
@@ -244,13 +242,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		}
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
-		{
-			string v;
-			return Values.TryGetValue(key, out v) ? v : defaultValue;
-		}
-		public static void SetString(string key, string value) { Values[key] = value.Replace("\n", " "); }
 
 		public static void Save()
 		{

@@ -97,7 +97,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = { new Material() };
 
-		public Material material { get { return materials[0]; } set { materials[0] = value; } }
+		public Material material { get { return materials[0]; } }
 
 		internal override Component CloneFor(GameObject owner)
 		{
@@ -128,9 +128,8 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public int playCount;
 
-		public void Play() { playCount++; }
+		public void Play() { }
 	}
 
 	public class AudioClip : Object
@@ -225,8 +224,6 @@ namespace UnityEngine
 			return state != null && state.IsRunning;
 		}
 
-		public bool Play(string name) { return Launch(name, PlayMode.StopSameLayer); }
-
 		public void CrossFade(string name, float fadeLength, PlayMode mode) { Launch(name, mode); }
 
 		/// <summary>Plays beside the other clips; a clip that already runs goes on.</summary>
@@ -236,16 +233,15 @@ namespace UnityEngine
 			if (state != null && !state.IsRunning) Begin(state);
 		}
 
-		private bool Launch(string name, PlayMode mode)
+		private void Launch(string name, PlayMode mode)
 		{
 			AnimationState state = this[name];
-			if (state == null) return false;
+			if (state == null) return;
 			foreach (AnimationState other in states.Values)
 			{
 				if (other != state && (mode == PlayMode.StopAll || other.layer == state.layer)) other.playing = false;
 			}
 			if (!state.IsRunning) Begin(state);
-			return true;
 		}
 
 		private static void Begin(AnimationState state)

@@ -13,11 +13,10 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float drag;
-		public float mass = 1f;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			velocity += mode == ForceMode.Impulse ? force / mass : force * Time.fixedDeltaTime;
+			velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
 		}
 	}
 
@@ -64,9 +63,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Transform transform;
-		public Collider collider;
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Physics
@@ -163,7 +159,7 @@ namespace UnityEngine
 				best = near;
 				found = true;
 				Rigidbody body = box.attachedRigidbody;
-				hitInfo = new RaycastHit { collider = box, transform = body != null ? body.transform : box.transform, point = origin + dir * near, distance = near };
+				hitInfo = new RaycastHit { transform = body != null ? body.transform : box.transform };
 			}
 			return found;
 		}
