@@ -65,42 +65,40 @@ public class AppEventHandler : MonoBehaviour
 	private void OnProductPurchased(BillingResult result)
 	{
 		SingletonPlayerPref prefs = SingletonPlayerPref.Instance;
-		if (result.isSuccess)
-		{
-			switch (result.SKU.Substring(result.SKU.LastIndexOf('.') + 1))
-			{
-				case "americanhorse":
-					prefs.ThirdCarPurchased = 1;
-					break;
-				case "missourifoxtrotterhorse":
-					prefs.FourthCarPurchased = 1;
-					break;
-				case "unlockall":
-					prefs.UnlockAllPurchased = 1;
-					prefs.ThirdCarPurchased = 1;
-					prefs.FourthCarPurchased = 1;
-					break;
-				case "noads":
-					prefs.NoAdsPurchased = 1;
-					break;
-				// The same amounts that ShopMenu.AskForCoinsPackage offers.
-				case "stackofcoins":
-					prefs.Coins += 1500;
-					break;
-				case "pileofcoins":
-					prefs.Coins += 3000;
-					break;
-				case "vaultofcoins":
-					prefs.Coins += 7500;
-					break;
-			}
-			prefs.Save();
-		}
 		prefs.PlayerBuying = false;
-		if (result.isSuccess)
+		if (!result.isSuccess)
 		{
-			NotificationCenter.defaultCenter.postNotification(new Notification(NotificationType.OnBoughtItem));
+			return;
 		}
+		switch (result.SKU.Substring(result.SKU.LastIndexOf('.') + 1))
+		{
+			case "americanhorse":
+				prefs.ThirdCarPurchased = 1;
+				break;
+			case "missourifoxtrotterhorse":
+				prefs.FourthCarPurchased = 1;
+				break;
+			case "unlockall":
+				prefs.UnlockAllPurchased = 1;
+				prefs.ThirdCarPurchased = 1;
+				prefs.FourthCarPurchased = 1;
+				break;
+			case "noads":
+				prefs.NoAdsPurchased = 1;
+				break;
+			// The same amounts that ShopMenu.AskForCoinsPackage offers.
+			case "stackofcoins":
+				prefs.Coins += 1500;
+				break;
+			case "pileofcoins":
+				prefs.Coins += 3000;
+				break;
+			case "vaultofcoins":
+				prefs.Coins += 7500;
+				break;
+		}
+		prefs.Save();
+		NotificationCenter.defaultCenter.postNotification(new Notification(NotificationType.OnBoughtItem));
 	}
 	
 	private void OnVideoDisplay(string state, string tag)
