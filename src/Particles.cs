@@ -12,8 +12,8 @@ public class Particles : MonoBehaviour {
 
 		dissapearCounter += Time.deltaTime;
 		
-		// Hides the effect after about one second active. Start runs once per object, so reuse
-		// needs DissapearCounter set back to zero.
+		// Hides the effect after about one second active. Start runs once per object, so the pool
+		// sets DissapearCounter back to zero each time it reuses the effect.
 		if (dissapearCounter > 1.0f) {
 			
 			gameObject.SetActive(false);

@@ -55,6 +55,7 @@ public class ParticlesPool : MonoBehaviour {
 	void ConfigureParticle(int particleIndex, GameObject[] particleToActivate, Vector3 positionOfParticle) {
 		// Every hit reuses the first pooled effect, moving it and restarting its sound.
 		particleToActivate[0].audio.clip = hitEnemySound;
+		particleToActivate[0].GetComponent<Particles>().DissapearCounter = 0.0f;
 		if (!particleToActivate[0].activeInHierarchy) {
 			particleToActivate[0].SetActive(true);
 		}

@@ -57,8 +57,14 @@ public class RunTests
 			GameObject effect = Object.FindObjectsOfType<Particles>().Single().gameObject;
 			Assert.InRange(effect.transform.position.z - run.Rider.transform.position.z, 0.8f, 1.2f);
 
+			// The first effect is gone after about a second; the next hit shows it and its sound again.
+			enemy.transform.position += new Vector3(0, 0, 50);
+			run.Send("wait 1");
+			Assert.False(effect.activeSelf);
 			run.Bring(enemy, 0.95f, 0);
 			Assert.Equal(65, run.Rider.PlayerLife);
+			Assert.True(effect.activeSelf);
+			Assert.True(effect.audio.isPlaying);
 			Assert.Equal(Color.white, lifeBar.color);
 			run.Bring(enemy, 0, 2.1f);
 			run.Bring(enemy, 0, 2.1f);

@@ -164,6 +164,9 @@ namespace UnityEngine
 
 		public void Pause() { playing = false; }
 		public void Stop() { playing = false; }
+
+		/// <summary>A source stops when it or its object is switched off.</summary>
+		private void OnDisable() { playing = false; }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
