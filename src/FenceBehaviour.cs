@@ -256,6 +256,8 @@ public class FenceBehaviour : MonoBehaviour {
 	
 	private void OnPlayerDestroyed(Notification note){
 		playerDestroyed = true;
+		// The death stop starts its own timer, whatever the hit-back slowdown left in it.
+		timeForStop = 0f;
 	}
 	
 	private void OnPlayerHitFromBack(Notification note){

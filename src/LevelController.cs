@@ -282,8 +282,8 @@ public class LevelController : MonoBehaviour
 				NotificationCenter.defaultCenter.postNotification(floatMessage);
 				OnSpeedUpReached();
                 // Starts from the count already unlocked, so earlier achievements are not unlocked
-                // again; the stored count only grows while the score covers each next point in
-                // order.
+                // again; the stored count only grows when an achievement is unlocked, so one
+                // reached while signed out is unlocked at a later speed-up.
                 for (int i = SingletonPlayerPref.Instance.PlayerAchievements; i < AppEventHandler.AchievementPoints.Length; i++)
                 {
                     if (scoreCounter >= AppEventHandler.AchievementPoints[i])
@@ -291,8 +291,8 @@ public class LevelController : MonoBehaviour
                         if (AppEventHandler.IsPlayerGameCenterAuthenticated())
                         {
                             SA_Singleton<GooglePlayManager>.instance.UnlockAchievement(AppEventHandler.Achievements[i]);
+                            SingletonPlayerPref.Instance.PlayerAchievements = i + 1;
                         }
-                        SingletonPlayerPref.Instance.PlayerAchievements = i + 1;
                     }
                 }
 			}
@@ -462,6 +462,7 @@ public class LevelController : MonoBehaviour
 		// Resetting the color and flag lets the bar turn red again below 40%.
 		LifeBar.color = originalLifeColor;
 		shakeAmount = 0;
+		GameCamera.transform.position = cameraPosition;
 		totalTimeForGameOver = 0.0f;
 		alreadyChangeColor = false;
 		fadeOut = false;

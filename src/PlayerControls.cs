@@ -730,10 +730,13 @@ public class PlayerControls : MonoBehaviour
 	//use the powerup
 	private void UsePowerUp(Notification note)
 	{
-		// During restart the previous power-up is not cleared before the new one is applied.
-		if (!restartCar)
+		// During restart the previous power-up is cleared too, but the collider stays as the
+		// restart set it.
+		bool isTrigger = boxCollider.isTrigger;
+		DeactivateAllPowerUp();
+		if (restartCar)
 		{
-			DeactivateAllPowerUp();
+			boxCollider.isTrigger = isTrigger;
 		}
 
 		PowerUpObject powerUpObject = (note.userInfo as GameObject).GetComponent<PowerUpObject>();

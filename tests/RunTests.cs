@@ -32,13 +32,17 @@ public class RunTests
 			Assert.True(run.Rider.transform.position.x > 0.5f);
 			Assert.True(track.GetTextureOffset("_MainTex").y < offset);
 
-			GooglePlayManager.instance.SignIn();
 			while (int.Parse(run.Label("Score")) < 300) run.Send("wait 0.1");
-			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_1" }, GooglePlayManager.instance.UnlockedAchievements);
+			Assert.Empty(GooglePlayManager.instance.UnlockedAchievements);
 			Assert.NotNull(run.Label("SpeedUp"));
 			Assert.Equal(-25f, PowerUpObject.PowerUpsZVelocity);
 			run.Send("wait 1.5");
 			Assert.Null(run.Label("SpeedUp"));
+
+			// An achievement reached while signed out is unlocked at the next speed-up after sign-in.
+			GooglePlayManager.instance.SignIn();
+			while (int.Parse(run.Label("Score")) < 600) run.Send("wait 0.1");
+			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_1", "YOUR_ACHIEVEMENT_ID_2" }, GooglePlayManager.instance.UnlockedAchievements);
 		}
 	}
 
