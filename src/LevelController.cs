@@ -228,7 +228,7 @@ public class LevelController : MonoBehaviour
                 // Range(0, 100) gives 0 to 99, so values above 65 happen 34% of the time. The
                 // first hit spawns a power-up because the counter starts at 0; the next four hits
                 // only count down, so at most one in five hits spawns one.
-                if (Random.Range(0, PLAYER_MAX_LIFE) > 65)
+                if (Random.Range(0, 100) > 65)
                 {
                     if (powerUpCounter == 0)
                     {
@@ -242,7 +242,7 @@ public class LevelController : MonoBehaviour
                 }
 
                 // Coins use an independent 34% roll on each obstacle spawn.
-                if (Random.Range(0, PLAYER_MAX_LIFE) > 65)
+                if (Random.Range(0, 100) > 65)
                 {
                     NotificationCenter.defaultCenter.postNotification(new Notification(NotificationType.OnCoinSpawn));
                 }

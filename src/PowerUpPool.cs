@@ -63,7 +63,7 @@ public class PowerUpPool : MonoBehaviour
 
 			// Integer Random.Range excludes the maximum, so only enum values 0, 1 and 2 are
 			// picked.
-			powerUpObject.type = (PowerUp)Random.Range(0, 3);
+			powerUpObject.type = (PowerUp)Random.Range(0, (int)PowerUp.Total);
 
 			powerUpObject.SetPowerUpMesh();
 		}
