@@ -31,7 +31,7 @@ public class MainMenu : MonoBehaviour
 		}
 		
 		musicManager = GameObject.Find("MusicManager").GetComponent<MusicManager>();
-		bool soundOptionSelected = SingletonPlayerPref.Instance.SoundOption > 0 ? true : false;
+		bool soundOptionSelected = SingletonPlayerPref.Instance.SoundOption > 0;
 		// A SoundOption of 0 or less mutes all audio.
 		AudioListener.pause = !soundOptionSelected;
 		if (!musicManager.IsMusicPlaying())

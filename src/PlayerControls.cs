@@ -103,7 +103,7 @@ public class PlayerControls : MonoBehaviour
 	{
 		hitPosition = Vector3.zero;
 		totalSteps = 0f;
-		halfScreenWidth = (float)Screen.width * 0.5f;
+		halfScreenWidth = Screen.width * 0.5f;
 		AnimationTimer = 0;
 		isGrounded = true;
 		isJumpButtonPressed = false;
@@ -708,18 +708,18 @@ public class PlayerControls : MonoBehaviour
 	{
 		
 		float endTime = Time.time + duration;
-		while ((Time.time) < endTime)
+		while (Time.time < endTime)
 		{
 			// Renderers are fetched each cycle, so children added during the blink also flash.
-			Renderer[] rendererers = gameObject.GetComponentsInChildren<Renderer>();
-			for (int i = 0; i < rendererers.Length; i++)
+			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+			for (int i = 0; i < renderers.Length; i++)
 			{
-				rendererers[i].enabled = false;
+				renderers[i].enabled = false;
 			}
 			yield return new WaitForSeconds(0.2f);
-			for (int i = 0; i < rendererers.Length; i++)
+			for (int i = 0; i < renderers.Length; i++)
 			{
-				rendererers[i].enabled = true;
+				renderers[i].enabled = true;
 			}
 			yield return new WaitForSeconds(0.2f);
 		}

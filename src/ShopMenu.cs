@@ -227,9 +227,7 @@ public class ShopMenu : MonoBehaviour {
 	private int GetPriceByLevel(int level)
 	{
 		level += 1;
-		int newPrice = (level < 5) ? UPGRADE_PRICE * level : 150 + 50 * (level%5);
-		
-		return newPrice;
+		return (level < 5) ? UPGRADE_PRICE * level : 150 + 50 * (level%5);
 	}
 	
 	private void SetPriceLabelByLevel(UILabel label, int level)
